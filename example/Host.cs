@@ -73,7 +73,7 @@ public class Host {
 	/// <summary>A trigger on either side gives OnTriggerEnter2D, else both get OnCollisionEnter2D.</summary>
 	static void Touch(GameObject a, GameObject b) {
 		Collider2D colliderA = a.GetComponent<Collider2D>(), colliderB = b.GetComponent<Collider2D>();
-		if (colliderA.isTrigger || colliderB.isTrigger) {
+		if (colliderA?.isTrigger == true || colliderB?.isTrigger == true) {
 			a.SendMessage("OnTriggerEnter2D", colliderB);
 			b.SendMessage("OnTriggerEnter2D", colliderA);
 		} else {
