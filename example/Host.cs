@@ -35,8 +35,9 @@ public class Host {
 
 	/// <summary>Carries out one typed command and returns what the screen shows after it.</summary>
 	public string Run(string line) {
-		string[] words = line.Trim().Split(' ');
-		string rest = line.Trim().Substring(words[0].Length).Trim();
+		line = line.Trim();
+		string[] words = line.Split(' ');
+		string rest = line.Substring(words[0].Length).Trim();
 		switch (words[0]) {
 			case "axes":
 				Engine.axes["Horizontal"] = float.Parse(words[1]);
@@ -117,8 +118,9 @@ public class Host {
 		title.AddComponent<Text>().text = "Dodge the Waves";
 		title.AddComponent<TitleAnimation>();
 		// The buttons call the SceneChanger that the scripts find by name.
-		AddButton(Child("Start", canvas), () => GameObject.Find("SceneChanger").GetComponent<SceneChanger>().LoadGame());
-		AddButton(Child("Exit", canvas), () => GameObject.Find("SceneChanger").GetComponent<SceneChanger>().ExitGame());
+		SceneChanger sceneChanger() => GameObject.Find("SceneChanger").GetComponent<SceneChanger>();
+		AddButton(Child("Start", canvas), () => sceneChanger().LoadGame());
+		AddButton(Child("Exit", canvas), () => sceneChanger().ExitGame());
 	}
 
 	void BuildLevel() {

@@ -40,8 +40,8 @@ public static class Engine {
 		foreach (MonoBehaviour behaviour in Behaviours().Where(b => b.m_started)) {
 			Call(behaviour, "Update");
 		}
-		foreach (GameObject go in objects.Where(o => o.activeInHierarchy && o.GetComponent<Rigidbody2D>() != null)) {
-			go.transform.position = go.transform.position + (Vector3)go.GetComponent<Rigidbody2D>().velocity * dt;
+		foreach (Rigidbody2D body in objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null)) {
+			body.transform.position = body.transform.position + (Vector3)body.velocity * dt;
 		}
 		foreach (var destroy in s_due.Where(d => d.due <= Time.time).ToList()) {
 			s_due.Remove(destroy);
