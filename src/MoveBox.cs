@@ -20,8 +20,8 @@ public class MoveBox : MonoBehaviour {
             direction *= -1;
         }
 
-        // At 60 fps: (1, 4) * 10 / 60 ≈ (0.17, 0.67).
-        m_rigidBody.velocity= new Vector2(h_range,v_range) * direction * 10f * Time.deltaTime;
+        // Per second, as tuned at 60 fps and at any frame rate: (1, 4) * 10 / 60 ≈ (0.17, 0.67).
+        m_rigidBody.velocity= new Vector2(h_range,v_range) * direction * (10f / 60f);
     }
 
     void OnCollisionEnter2D(Collision2D coll) {

@@ -69,9 +69,9 @@ public class Player : MonoBehaviour {
 
 		// Input is ignored once dead, so the body stays stopped by Kill.
 		if (m_hp > 0) {
-			// Velocity is scaled by frame time: at 60 fps, full input and speed 200 give about 3.3
-			// units/s.
-			m_rigidBody.velocity = new Vector2(x * speed, y * speed) * Time.deltaTime;
+			// Speed is per 1/60 s, as tuned at 60 fps: at any frame rate, full input and speed 200
+			// give about 3.3 units/s.
+			m_rigidBody.velocity = new Vector2(x * speed, y * speed) * (1 / 60f);
 		}
 	}
 
@@ -90,7 +90,7 @@ public class Player : MonoBehaviour {
 	}
 
 	private void TakeDamage(int damage) {
-		if (m_invulnerabilityEndTime < Time.time) {
+		if (m_hp > 0 && m_invulnerabilityEndTime < Time.time) {
 			// No invulnerability is granted on the killing hit, so death plays without blinking.
 			if (m_hp > 1) {
 				SetInvulnerability(m_invulnerabilityDurationUponTakingDamage);

@@ -49,13 +49,13 @@ public class SceneChanger : MonoBehaviour {
 
 	public void LoadLevel(int level) {
 		// Levels are 1-based: level n loads m_levelScene[n - 1]. Any level past the last returns
-		// to the menu with level 0.
+		// to the menu with level 0, and like LoadMenu destroys this changer.
 		if (level <= m_levelScene.Length) {
 			m_level = level;
 			currentScene = m_levelScene[level - 1];
 		} else {
 			m_level = 0;
-			currentScene = m_menuScene;
+			LoadMenu();
 		}
 	}
 

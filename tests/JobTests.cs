@@ -69,11 +69,12 @@ public class JobTests : Play {
 		m_host.Run("axes -1 0.5");
 		m_host.Run("wait 1");
 		GameObject player = GameObject.Find("Player");
+		Engine.Frame(1 / 144f);
 		Assert.Equal(new Vector2(-200, 100) * (1 / 60f), player.GetComponent<Rigidbody2D>().velocity);
 		Assert.Equal(1.5f, player.GetComponent<Animator>().GetFloat("speed"));
 		Assert.Equal(180, player.transform.eulerAngles.y);
 		m_host.Run("axes 0 0");
-		Assert.Contains("Player (-3.33, 1.67)  Camera (-3.33, 1.67)", m_host.Run("wait 0.1"));
+		Assert.Contains("Player (-3.36, 1.68)  Camera (-3.36, 1.68)", m_host.Run("wait 0.1"));
 		Assert.Equal(-10, GameObject.Find("Camera").transform.position.z);
 		Assert.Equal(0, player.transform.eulerAngles.y);
 	}
@@ -98,6 +99,9 @@ public class JobTests : Play {
 		Rigidbody2D box = Find<Rigidbody2D>("Box");
 		Vector2 velocity = box.velocity;
 		Assert.Equal(4 * velocity.x, velocity.y);
+		Engine.Frame(1 / 144f);
+		Engine.Frame(1 / 144f);
+		Assert.Equal(velocity, box.velocity);
 		box.velocity = Vector2.zero;
 		m_host.Run("wait 0.02");
 		Assert.Equal(velocity * -1, box.velocity);

@@ -36,9 +36,10 @@ public class RuleTests : Play {
 		Assert.Contains("[Next Level disabled] \"Next Level\" (grey)", m_host.Run("touch Player Door"));
 		// Past the last level: the button is disabled, so the script is called itself.
 		Find<Game>("Game").LoadNextLevel();
+		m_host.Run("wait 0.02");
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 		Assert.Equal(0, sceneChanger.currentLevel);
-		Assert.True(sceneChanger);
+		Assert.False(sceneChanger);
 	}
 
 	[Fact]
