@@ -33,13 +33,9 @@ public class FollowingCamera : MonoBehaviour {
 		// Target object should exist
 		if (m_target) {
 
-			Vector3 position;
-
 			// Only x and y follow the target; the camera keeps its own z so it stays at its depth
 			// in front of the scene.
-			position = new Vector3(targetPosition.x, targetPosition.y, cameraPosition.z);
-
-			transform.position = position;
+			transform.position = new Vector3(targetPosition.x, targetPosition.y, cameraPosition.z);
 
 		}
 	}
